@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class FurtherOptions : MonoBehaviour
+{
+    
+    public void GoBack()
+    {
+        MainMenuHandler.LoadMainMenu();
+    }
+}
