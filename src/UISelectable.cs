@@ -1,0 +1,6 @@
+public interface UISelectable
+{
+    void Activate();
+    void OnScroll(float xscroll);
+    void OnSelect();
+}
