@@ -390,6 +390,11 @@ public class gameManager : MonoBehaviour
         Debug.Log("Pause Request");
         if (!context.performed)
             return;
+        Pause();
+    }
+
+    public void Pause()
+    {
         if (transitCO != null)
             return;
         updateControlScheme();
@@ -416,10 +421,6 @@ public class gameManager : MonoBehaviour
         transitCO = StartCoroutine(pauseTransition(!paused));
     }
 
-    public void Pause()
-    {
-        pauseEvent(new InputAction.CallbackContext());
-    }
     public void GoToMainMenu()
     {
         MainMenuHandler.LoadMainMenu();
