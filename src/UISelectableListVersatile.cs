@@ -14,7 +14,7 @@ public class UISelectableListVersatile : MonoBehaviour
 
     public void HandleScroll(InputAction.CallbackContext ctx)
     {
-        if (!ctx.performed || rows.Count == 0) return;
+        if (!ctx.performed) return;
 
         var val = ctx.ReadValue<Vector2>();
         if (val.y <= Vector2.down.y) MoveSelection(1);
