@@ -270,9 +270,5 @@ public static class Scenes
     static AnimationCurve Curve(params float[] timeValues) =>
         new AnimationCurve(Enumerable.Range(0, timeValues.Length / 2).Select(i => new Keyframe(timeValues[2 * i], timeValues[2 * i + 1])).ToArray());
 
-    static List<GameObject> Prefabs(string name)
-    {
-        var prefab = Engine.Asset(new GameObject(name));
-        return new List<GameObject> { prefab, prefab };
-    }
+    static List<GameObject> Prefabs(string name) => new List<GameObject> { Engine.Asset(new GameObject(name)) };
 }

@@ -30,47 +30,47 @@ public class TVFXHandler : MonoBehaviour
   public void SmallEffects()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(SmallClickEffects[Random.Range(0, locations.Count - 1)], this.transform);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(SmallClickEffects[Random.Range(0, SmallClickEffects.Count)], this.transform);
     obj.AddComponent(typeof(TimedDestruction));
   }
 
   public void SmallMediumEffect()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(SmallMediumClickEffects[Random.Range(0, locations.Count - 1)], loc);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(SmallMediumClickEffects[Random.Range(0, SmallMediumClickEffects.Count)], loc);
     obj.AddComponent(typeof(TimedDestruction));
   }
   public void MediumEffect()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(MediumClickEffects[Random.Range(0, locations.Count - 1)], loc);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(MediumClickEffects[Random.Range(0, MediumClickEffects.Count)], loc);
     obj.AddComponent(typeof(TimedDestruction));
     SmallMediumEffect();
   }
   public void MediumLargeEffect()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(MediumLargeClickEffects[Random.Range(0, locations.Count - 1)], loc);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(MediumLargeClickEffects[Random.Range(0, MediumLargeClickEffects.Count)], loc);
     obj.AddComponent(typeof(TimedDestruction));
     MediumEffect();
   }
   public void LargeEffect()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(HighClickEffects[Random.Range(0, locations.Count - 1)], loc);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(HighClickEffects[Random.Range(0, HighClickEffects.Count)], loc);
     obj.AddComponent(typeof(TimedDestruction));
     MediumLargeEffect();
   }
   public void MaxEffect()
   {
     defaultPS.Play();
-    Transform loc = locations[Random.Range(0, locations.Count - 1)].transform;
-    GameObject obj = Instantiate(HighClickEffects[Random.Range(0, locations.Count - 1)], loc);
+    Transform loc = locations[Random.Range(0, locations.Count)].transform;
+    GameObject obj = Instantiate(HighClickEffects[Random.Range(0, HighClickEffects.Count)], loc);
     obj.AddComponent(typeof(TimedDestruction));
     LargeEffect();
   }

@@ -104,6 +104,7 @@ public class JobTests : Playing
         for (int i = 0; i < 12; i++)
             Do("action Click");
         Assert.Contains("High(Clone)", Clones());
+        Assert.True(Obj("Spot3").transform.childCount > 0);
         Do("wait 0.6");
         Assert.Empty(Clones());
     }
