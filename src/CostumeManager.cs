@@ -45,16 +45,11 @@ public class CostumeManager : MonoBehaviour
 
     public void SetCostume(CostumeMesh newCostume, bool HSBSkin)
     {
-        bool yes = true;
         if (HSBSkin)
         {
-            if (HSBSkin == yes)
-            {
-                hiScoreBoi.SetActive(false);
-                hiScoreBoi = newCostume.gameObject;
-                hiScoreBoi.gameObject.SetActive(true);
-            }
-
+            hiScoreBoi.SetActive(false);
+            hiScoreBoi = newCostume.gameObject;
+            hiScoreBoi.gameObject.SetActive(true);
         }
         else
         {
