@@ -36,7 +36,7 @@ public class GameOptions : MonoBehaviour
 
       AudioSource menuMusicSource = GameObject.FindGameObjectWithTag("MainMenuSound").GetComponent<AudioSource>();
 
-      menuMusicSource.GetComponent<AudioSource>().clip = newAudioSource.clip;
+      menuMusicSource.clip = newAudioSource.clip;
 
       menuMusicSource.Play();
       menuSongType = MenuSongType.New;
@@ -50,7 +50,7 @@ public class GameOptions : MonoBehaviour
       AudioSource oldAudioSource = GameObject.FindGameObjectWithTag("OldSong").GetComponent<AudioSource>();
       AudioSource menuMusicSource = GameObject.FindGameObjectWithTag("MainMenuSound").GetComponent<AudioSource>();
 
-      menuMusicSource.GetComponent<AudioSource>().clip = oldAudioSource.clip;
+      menuMusicSource.clip = oldAudioSource.clip;
 
       menuMusicSource.Play();
       menuSongType = MenuSongType.Old;
@@ -63,7 +63,7 @@ public class GameOptions : MonoBehaviour
       AudioSource menuAudioSource = GameObject.FindGameObjectWithTag("MenuSong").GetComponent<AudioSource>();
       AudioSource menuMusicSource = GameObject.FindGameObjectWithTag("MainMenuSound").GetComponent<AudioSource>();
 
-      menuMusicSource.GetComponent<AudioSource>().clip = menuAudioSource.clip;
+      menuMusicSource.clip = menuAudioSource.clip;
 
       menuMusicSource.Play();
       menuSongType = MenuSongType.Menu;
