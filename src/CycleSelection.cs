@@ -221,7 +221,7 @@ public class CycleSelection : MonoBehaviour, UISelectable
         selected = true;
         
         if (!useUpIndex)
-            GetComponent<Button>().Select(); ;
+            GetComponent<Button>().Select();
     }
 
     public void Activate()

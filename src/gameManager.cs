@@ -180,8 +180,8 @@ public class gameManager : MonoBehaviour
         musicSrc.Play();
 
 
-        currentAchievements = new System.Collections.Generic.List<int>();
-        pendingAchievements = new System.Collections.Generic.List<int>();
+        currentAchievements = new List<int>();
+        pendingAchievements = new List<int>();
         for(int i = 0; i < achievements.Length; i++)
         {
             pendingAchievements.Add(i);
@@ -319,7 +319,7 @@ public class gameManager : MonoBehaviour
         
         currentScore += scoreStep;
         updateScoreDisplay();
-        if (!bouncing && currentScore % 10000 == 0 || UnityEngine.Random.Range(1, 17) == 4)
+        if (!bouncing && currentScore % 10000 == 0 || Random.Range(1, 17) == 4)
         {
             bouncing = true;
             playSnd(bounceSnds[Random.Range(0, bounceSnds.Length)]);
