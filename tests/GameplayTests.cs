@@ -40,7 +40,7 @@ public abstract class Playing
     protected static string Selected => EventSystem.current.currentSelectedGameObject.name;
 }
 
-public class JobTests : Playing
+public class GameplayTests : Playing
 {
     [Fact]
     public void Start_BootsIntoTheMainMenuWithItsMusic()
